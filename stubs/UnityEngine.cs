@@ -395,11 +395,14 @@ namespace UnityEngine
 					o.destroyed = true;
 					GameObject.scene.Remove(o as GameObject);
 				}
-			if (pending != null)
-				Load(pending);
 			StartNew();
 			Input.touches = new Touch[0];
 			Input.keys.Clear();
+			if (pending != null)
+			{
+				Load(pending);
+				Frame(seconds); // the new scene's first frame
+			}
 		}
 
 		// Awake, then Start, of each script on an active object that has not started yet.
