@@ -190,6 +190,7 @@ public class stats : MonoBehaviour {
 				Debug.Log(currHealth);
 				setPower=true;
 				temp+=powerAfterEnemiesKilled;
+				currHealth=float.Parse(GameObject.Find("Health").guiText.text);
 				
 			}
 			else
