@@ -363,7 +363,8 @@ namespace UnityEngine
 		public static void LoadLevel(string name) => pending = name;
 		public static void Quit() => quitting = true;
 
-		// host: switches scenes now, as a pending LoadLevel does at the end of a frame
+		// host: switches scenes now, as a pending LoadLevel does at the end of a frame; the next
+		// Frame starts the new scene
 		public static void Load(string name)
 		{
 			pending = null;
@@ -374,7 +375,6 @@ namespace UnityEngine
 			Object.dying.Clear();
 			loadedLevel = Array.IndexOf(levels, loadedLevelName = name);
 			layout(name);
-			StartNew();
 		}
 
 		// host: one frame of the given seconds
