@@ -2,14 +2,16 @@ using UnityEngine;
 
 public class meshcollider : MonoBehaviour {
 
+	private Mesh M;
+
 	void Start () {
+		M= new Mesh ();
 	}
 	
 	void Update () {
 		
 		
 		// Bakes the current animated pose every frame so the collider follows the body.
-		Mesh  M= new Mesh ();
 		
 		MeshCollider mc=GetComponent<MeshCollider>();
 		SkinnedMeshRenderer smr=GetComponent<SkinnedMeshRenderer>();

@@ -19,7 +19,7 @@ public class scrennFader : MonoBehaviour {
 			{
 			    StartScene();
 			}
-			else
+			else if(guiTexture.enabled)
 			{
 			  EndScene();	
 			}
@@ -58,7 +58,8 @@ public class scrennFader : MonoBehaviour {
 		guiTexture.enabled =true;
 		FadeToBlack();
 		 
-		// Once nearly black, the flag flips so the next frame fades back in.
+		// Once nearly black, the flag flips so the next frame fades back in; after that the fader
+		// rests until EndScene is called again.
 		if(guiTexture.color.a>=.95f){
 			sceneStarting=true;
 			

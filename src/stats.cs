@@ -246,7 +246,8 @@ public class stats : MonoBehaviour {
 	void playerHealth(float power){
 		if(Application.loadedLevel>0&&!isTarget){
 		if(GameObject.Find("PauseMenu")||GameObject.Find("RetryMenu")){return;}	
-		GameObject.Find("Health").guiText.text=(currHealth+power).ToString("00.000");
+		currHealth+=power;
+		GameObject.Find("Health").guiText.text=currHealth.ToString("00.000");
 		
 		// Only one effect runs at a time, but every hit still changes health.
 		if(!isHitted)

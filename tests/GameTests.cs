@@ -148,11 +148,11 @@ public class GameTests
 		Go("level_1", "wait 1");
 		Assert.InRange(Enemy<Transform>().position.x, 7, 9);
 		Run("wait 2");
-		Assert.True(Enemy<Animator>().GetBool("Attack"));
+		Assert.All(GameObject.scene.Where(g => g.name == "enemy"), e => Assert.True(e.GetComponent<Animator>().GetBool("Attack")));
 		Assert.False(Enemy<NavMeshAgent>().enabled);
 		var health = float.Parse(Health);
 		Run("wait 0.02");
-		Assert.Equal(health - 0.05f, float.Parse(Health), 3);
+		Assert.Equal(health - 2 * 0.05f, float.Parse(Health), 3);
 	}
 
 	[Fact]
@@ -247,13 +247,16 @@ public class GameTests
 	}
 
 	[Fact]
-	public void ScreenFadesInThenOutAndOver()
+	public void ScreenFadesInThenOutAndOverOnEndScene()
 	{
 		Go("main");
 		var fader = GameObject.Find("fader").GetComponent<GUITexture>();
 		Assert.InRange(fader.color.a, 0.9f, 0.99f);
 		Until(() => !fader.enabled);
 		Assert.Equal(Color.clear, fader.color);
+		Run("wait 1");
+		Assert.False(fader.enabled);
+		Run("send fader EndScene");
 		Until(() => fader.color.a >= 0.95f);
 		var alpha = fader.color.a;
 		Run("wait 0.02");
@@ -276,7 +279,7 @@ public class GameTests
 		var mesh = Enemy<MeshCollider>().sharedMesh;
 		Enemy<SkinnedMeshRenderer>().sharedMesh.vertices[0] = new Vector3(5, 5, 5);
 		Run("send enemy OnCollisionEnter");
-		Assert.NotSame(mesh, Enemy<MeshCollider>().sharedMesh);
+		Assert.Same(mesh, Enemy<MeshCollider>().sharedMesh);
 		Assert.Equal(Enemy<SkinnedMeshRenderer>().sharedMesh.vertices, Enemy<MeshCollider>().sharedMesh.vertices);
 		Assert.Equal(1, Logged("bullet Detected!"));
 	}
