@@ -17,11 +17,11 @@ public class EnemyController : MonoBehaviour {
 	
 	int counter;
 	
-	float dis;
+	float distance;
 
 	bool isAttack;
 	
-	int tg;int temp;
+	int kills;int killsAtLastHeal;
 	
 	bool isHP;
 	void Start()
@@ -44,9 +44,9 @@ public class EnemyController : MonoBehaviour {
 	}
 	
 	void Update () {
-		dis = Vector3.Distance(gameObject.transform.position, GameObject.Find("Player").transform.position);
+		distance = Vector3.Distance(gameObject.transform.position, GameObject.Find("Player").transform.position);
 		
-		if (dis <= agent.stoppingDistance)
+		if (distance <= agent.stoppingDistance)
 		{
 			anim.SetBool("Run",false);
 			anim.SetBool("Attack",true);
@@ -64,14 +64,14 @@ public class EnemyController : MonoBehaviour {
 	
 	void health()
 	{
-		tg = int.Parse(GameObject.Find("target").guiText.text);
+		kills = int.Parse(GameObject.Find("target").guiText.text);
 
-		// With temp at 0, a count of 10 heals 10 and moves temp to 10, so the next heal comes at
-		// 20.
-		if(tg-temp == 10 && isHP == false)	
+		// With killsAtLastHeal at 0, a count of 10 heals 10 and moves killsAtLastHeal to 10, so the
+		// next heal comes at 20.
+		if(kills-killsAtLastHeal == 10 && isHP == false)	
 		{
 			GameObject.Find("stats").SendMessage("playerHealth", 10.0f);
-			temp += 10;
+			killsAtLastHeal += 10;
 			isHP = true;
 			Debug.Log(isHP);
 		}

@@ -10,12 +10,12 @@ public class stats : MonoBehaviour {
 	public AudioClip clickSound;
 	
 	private bool isTarget;
-	private int tg;
+	private int kills;
 	
 	private bool isDeadAll;
 	
 	private bool setPower;
-	private int temp;
+	private int killsAtLastBonus;
 	private float currHealth;
 	public int powerAfterEnemiesKilled;
 	
@@ -130,9 +130,9 @@ public class stats : MonoBehaviour {
 			
 		}
 		
-		// Kill goals are 100, 200 and 500 for levels 1 to 3. tg here still holds last frame's
+		// Kill goals are 100, 200 and 500 for levels 1 to 3. kills here still holds last frame's
 		// count.
-		if(tg>=100&&!isTarget&&Application.loadedLevel==1)
+		if(kills>=100&&!isTarget&&Application.loadedLevel==1)
 		{
 
 		  levelUP();
@@ -140,14 +140,14 @@ public class stats : MonoBehaviour {
 			
 
 		}
-		else if(tg>=200&&!isTarget&&Application.loadedLevel==2)
+		else if(kills>=200&&!isTarget&&Application.loadedLevel==2)
 		{
 			
 			levelUP();
 			isTarget=true;
 			
 		}
-		else if(tg>=500&&!isTarget&&Application.loadedLevel==3)
+		else if(kills>=500&&!isTarget&&Application.loadedLevel==3)
 		{
 			
 			levelUP();
@@ -161,13 +161,13 @@ public class stats : MonoBehaviour {
 			
 			// The HUD texts are the stored values; non-numeric text makes Parse throw.
 			currHealth=float.Parse(GameObject.Find("Health").guiText.text);
-			tg=int.Parse(GameObject.Find("target").guiText.text);
+			kills=int.Parse(GameObject.Find("target").guiText.text);
 
 
 
 			
 			// A bonus every powerAfterEnemiesKilled kills, e.g. with 10 at 10, 20 and 30.
-			if(tg-temp==powerAfterEnemiesKilled&&!setPower)
+			if(kills-killsAtLastBonus==powerAfterEnemiesKilled&&!setPower)
 			{
 				
 				
@@ -189,7 +189,7 @@ public class stats : MonoBehaviour {
 				}
 				Debug.Log(currHealth);
 				setPower=true;
-				temp+=powerAfterEnemiesKilled;
+				killsAtLastBonus+=powerAfterEnemiesKilled;
 				currHealth=float.Parse(GameObject.Find("Health").guiText.text);
 				
 			}
