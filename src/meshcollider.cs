@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class meshcollider : MonoBehaviour {
 
-	private Mesh M;
+	private Mesh bakedMesh;
 
 	void Start () {
-		M= new Mesh ();
+		bakedMesh= new Mesh ();
 	}
 	
 	void Update () {
@@ -16,10 +16,10 @@ public class meshcollider : MonoBehaviour {
 		MeshCollider mc=GetComponent<MeshCollider>();
 		SkinnedMeshRenderer smr=GetComponent<SkinnedMeshRenderer>();
 
-		smr.BakeMesh(M);
+		smr.BakeMesh(bakedMesh);
 		
 		mc.sharedMesh=null;
-		mc.sharedMesh=M;
+		mc.sharedMesh=bakedMesh;
 
 		
 	}
